@@ -19,7 +19,7 @@ namespace ResultManage
             // The database file follows the process working directory, not the executable folder,
             // so a changed current directory opens or creates a different file.
             string bb = System.Environment.CurrentDirectory;
-            _dbPath = bb + "\\cardId.db";
+            _dbPath = Path.Combine(bb, "cardId.db");
             if (!File.Exists(_dbPath))
                 SqliteHelper.CreateDB(_dbPath);
             _tableName = "cardIdtable";

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+
+namespace LibraryTests
+{
+    /// <summary>
+    /// Gives each test a fresh temporary folder as its working directory.
+    /// </summary>
+    public abstract class TempFolder : IDisposable
+    {
+        private readonly string _previous = Environment.CurrentDirectory;
+        protected readonly string Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+        protected TempFolder()
+        {
+            Directory.CreateDirectory(Dir);
+            Environment.CurrentDirectory = Dir;
+        }
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = _previous;
+            Directory.Delete(Dir, true);
+        }
+    }
+}
