@@ -65,14 +65,11 @@ namespace ModelLibrary
                 string strFilePath;
                 try
                 {
-                    // Directory is derived by removing the file name text from the full path; e.g.
-                    // "C:\data\a.csv" gives "C:\data\". Every occurrence of that text is removed,
-                    // so a folder whose name contains the file name is altered too.
-                    strFilePath = Path.GetFullPath(fileFullName).Replace(Path.GetFileName(fileFullName), "");
+                    strFilePath = Path.GetDirectoryName(Path.GetFullPath(fileFullName));
                 }
                 catch
                 {
-                    strFilePath = Path.GetFullPath(fileFullName).Replace(Path.GetFileName(fileFullName), "");
+                    strFilePath = Path.GetDirectoryName(Path.GetFullPath(fileFullName));
                 }
                 if (!Directory.Exists(strFilePath))
                 {
@@ -116,7 +113,7 @@ namespace ModelLibrary
             if (!string.IsNullOrEmpty(fileFullName))
             {
                 // 目录不存在则创建目录
-                string strFilePath = Path.GetFullPath(fileFullName).Replace(Path.GetFileName(fileFullName), "");
+                string strFilePath = Path.GetDirectoryName(Path.GetFullPath(fileFullName));
                 if (!Directory.Exists(strFilePath))
                 {
                     Directory.CreateDirectory(strFilePath);

@@ -17,10 +17,10 @@ namespace LibraryTests
             Environment.CurrentDirectory = Dir;
         }
 
+        // The folder stays: Mono's file dialogs open in the folder used last and fail when it is gone.
         public void Dispose()
         {
             Environment.CurrentDirectory = _previous;
-            Directory.Delete(Dir, true);
         }
     }
 }
