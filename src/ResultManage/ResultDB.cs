@@ -18,8 +18,7 @@ namespace ResultManage
         {
             // The database file follows the process working directory, not the executable folder,
             // so a changed current directory opens or creates a different file.
-            string bb = System.Environment.CurrentDirectory;
-            _dbPath = Path.Combine(bb, "cardId.db");
+            _dbPath = Path.Combine(System.Environment.CurrentDirectory, "cardId.db");
             if (!File.Exists(_dbPath))
                 SqliteHelper.CreateDB(_dbPath);
             _tableName = "cardIdtable";
@@ -75,8 +74,8 @@ namespace ResultManage
             {
                 while (reader.Read())
                 {
-                   string  ccardId = reader["cardId"].ToString();//卡号
-                  if(!string.IsNullOrEmpty(ccardId))
+                   string  cardId = reader["cardId"].ToString();//卡号
+                  if(!string.IsNullOrEmpty(cardId))
                   {
                       bflag=true;
                   }
@@ -178,7 +177,7 @@ namespace ResultManage
         private string fat = null;
         private string wet = null;
 
-        private string creatTime = null;
+        private string createTime = null;
         private string beTestCompany = null;
         private string inspector = null;
         public string SampleName
@@ -208,8 +207,8 @@ namespace ResultManage
         }
         public string CreateTime
         {
-            get { return creatTime; }
-            set { creatTime = value; }
+            get { return createTime; }
+            set { createTime = value; }
         }
         public string BeTestCompany
         {
