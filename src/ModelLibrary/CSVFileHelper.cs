@@ -86,11 +86,11 @@ namespace ModelLibrary
                     StreamWriter sw = new StreamWriter(fileFullName, append, Encoding.GetEncoding("gb2312"));
                     using (sw)
                     {
-                        foreach (string[] Arr in ls)
+                        foreach (string[] row in ls)
                         {
                             // Fields are joined with bare commas and not quoted, so a field
                             // holding a comma or newline splits into extra fields when read back.
-                            sw.WriteLine(string.Join(",", Arr));
+                            sw.WriteLine(string.Join(",", row));
                         }
                         // 将缓冲区中的所有数据都强制写入并清除缓冲区
                         sw.Flush();
@@ -127,9 +127,9 @@ namespace ModelLibrary
                     StreamWriter sw = new StreamWriter(fs, Encoding.Unicode);
                     using (sw)
                     {
-                        foreach (string[] Arr in ls)
+                        foreach (string[] row in ls)
                         {
-                            sw.WriteLine(string.Join(",", Arr));
+                            sw.WriteLine(string.Join(",", row));
                         }
                         // 将缓冲区中的所有数据都强制写入并清除缓冲区
                         sw.Flush();
